@@ -535,7 +535,7 @@ public class OpponentController : MonoBehaviour
         {
             if(GameManager.Instance.oppManager.activePlayers.Count <= 1)
             {
-                GameManager.Instance.inGameUIManager.GameDone();
+                GameManager.Instance.inGameUIManager.GameDone(2);
             }
         }
         else

@@ -53,7 +53,7 @@ public class Stash : MonoBehaviour {
         for (int i = 0; i <= randomGiftCount; i++) {
             // Gifts sit under coinsParent, so they count toward the coin and power-up caps.
             createdGift = Instantiate(RandomGift(), transform.position, Quaternion.identity, GameManager.Instance.coinsParent);
-            StartCoroutine(createdGift.GetComponent<StashGiftSpell>().Init(DeclareSpreadPath()));
+            StartCoroutine(createdGift.GetComponent<StashGiftSpell>().Init(DeclareSpreadPath(), 1f));
         }
         yield return new WaitForSeconds(1);
 
@@ -64,7 +64,7 @@ public class Stash : MonoBehaviour {
         randomGiftCount = Random.Range(0, maxRandomGiftCount);
         for (int i = 0; i <= randomGiftCount; i++) {
             createdGift = Instantiate(GetGift(giftType), transform.position, Quaternion.identity, GameManager.Instance.coinsParent);
-            StartCoroutine(createdGift.GetComponent<StashGiftSpell>().Init(DeclareSpreadPath()));
+            StartCoroutine(createdGift.GetComponent<StashGiftSpell>().Init(DeclareSpreadPath(), 1f));
         }
         yield return new WaitForSeconds(1);
 

@@ -1,0 +1,10 @@
+public enum CharacterUnlockConditions
+{
+    NONE,
+    INAPP,
+    KANJI,
+    RATE,
+    TOTALKILL,
+    TOTALKILLINROUND,
+    WATCHAD
+}

@@ -1,0 +1,5 @@
+public enum RewardedAdRewardTypes
+{
+    CharacterSelected,
+    DoubleReward
+}

@@ -1,0 +1,8 @@
+public enum Sound
+{
+    ButtonClick,
+    CoinCollect,
+    PowerAttack,
+    RoundComplete,
+    Teleport
+}

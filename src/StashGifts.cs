@@ -1,0 +1,6 @@
+public enum StashGifts
+{
+    None,
+    FireBall,
+    SphereArmor
+}
