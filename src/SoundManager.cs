@@ -1,33 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the game's sounds, one AudioSource per Sound, while the stored mute state is 0.
+/// Plays the game's sounds while the stored mute state is 0.
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
     public static SoundManager Instance;
-    public AudioClip[] soundClips;                      //indexed by Sound
-    private AudioSource[] audioSources;
+    public AudioSource[] soundSources;                  //one per Sound, with its clip
 
     private void Awake()
     {
         if (Instance == null)
-        {
             Instance = this;
-            Init();
-        }
         else
             Destroy(this.gameObject);
-    }
-
-    private void Init()
-    {
-        audioSources = new AudioSource[soundClips.Length];
-        for (int i = 0; i < soundClips.Length; i++)
-        {
-            audioSources[i] = gameObject.AddComponent<AudioSource>();
-            audioSources[i].clip = soundClips[i];
-        }
     }
 
     /// <summary>
@@ -59,12 +45,12 @@ public class SoundManager : MonoBehaviour
     {
         if (MUTECONDITION == 0)
         {
-            audioSources[(int)sound].Play();
+            soundSources[(int)sound].Play();
         }
     }
 
     public void StopSound(Sound sound)
     {
-        audioSources[(int)sound].Stop();
+        soundSources[(int)sound].Stop();
     }
 }

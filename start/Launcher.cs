@@ -29,8 +29,9 @@ public static partial class Launcher
 
     public static void Execute(string line)
     {
-        string[] words = line.Trim().Split(' ');
-        string cmd = words[0], rest = line.Trim().Length > cmd.Length ? line.Trim().Substring(cmd.Length + 1) : "";
+        string[] words = line.Trim().Split(' ', 2);
+        string cmd = words[0], rest = words.Length > 1 ? words[1] : "";
+        string[] args = rest.Split(' ');
         try
         {
             switch (cmd)
@@ -45,19 +46,19 @@ public static partial class Launcher
                         button.onClick.Invoke();
                     break;
                 case "type":
-                    InputField field = Find<InputField>(words.Length > 1 ? words[1] : "");
+                    InputField field = Find<InputField>(args[0]);
                     if (field)
                     {
-                        field.text = rest.Length > words[1].Length ? rest.Substring(words[1].Length + 1) : "";
+                        field.text = args.Length > 1 ? rest.Substring(args[0].Length + 1) : "";
                         field.onEndEdit.Invoke(field.text);
                     }
                     break;
                 case "drag":
-                    Transform dragged = Find<Transform>(words[1]);
+                    Transform dragged = Find<Transform>(args[0]);
                     if (dragged)
                     {
                         EngineHost.PointerDown(dragged.gameObject);
-                        EngineHost.Drag(dragged.gameObject, new Vector2(Number(words[2]), Number(words[3])));
+                        EngineHost.Drag(dragged.gameObject, new Vector2(Number(args[1]), Number(args[2])));
                     }
                     break;
                 case "release":
@@ -66,10 +67,10 @@ public static partial class Launcher
                         EngineHost.PointerUp(released.gameObject);
                     break;
                 case "tap":
-                    EngineHost.PressMouse(new Vector2(Number(words[1]), Number(words[2])));
+                    EngineHost.PressMouse(new Vector2(Number(args[0]), Number(args[1])));
                     break;
                 case "key":
-                    EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+                    EngineHost.PressKey(Enum.Parse<KeyCode>(rest, true));
                     break;
                 case "wait":
                     EngineHost.Run(Number(rest));
@@ -87,7 +88,7 @@ public static partial class Launcher
                     }
                     break;
                 case "message":
-                    string[] parts = rest.Split('|');
+                    string[] parts = rest.Split('|', 2);
                     AN_RemoteMessage message = new AN_RemoteMessage();
                     message.Notification = new AN_RemoteMessage.AN_Notification { Title = parts[0], Body = parts.Length > 1 ? parts[1] : "" };
                     AN_FirebaseMessaging.OnFbMessageReceived.Invoke(message);
@@ -102,7 +103,7 @@ public static partial class Launcher
         }
         catch (Exception e)
         {
-            Console.WriteLine(e);
+            Debug.LogError(e);
         }
     }
 
@@ -168,11 +169,6 @@ public static partial class Launcher
         c.isTrigger = trigger;
         c.size = size;
         return c;
-    }
-
-    static Material Mat()
-    {
-        return new Material();
     }
 
     static List<AudioClip> Clips(int count)

@@ -61,12 +61,12 @@ public static partial class Launcher
         Sphere(sight.gameObject, 8);
 
         scoreText = Obj("ScoreText", h, typeof(MeshRenderer), typeof(TextMesh), typeof(ScoreTextAnimation));
-        scoreText.GetComponent<MeshRenderer>().material = Mat();
+        scoreText.GetComponent<MeshRenderer>().material = new Material();
         bushSet = Obj("BushSet", h, typeof(BushSet));
         Box(bushSet, new Vector3(4, 3, 4), true);
         for (int i = 0; i < 3; i++)
             At(Obj("Bush" + i, bushSet.transform, typeof(MeshRenderer), typeof(BushesAnimation), typeof(RandomColor)), i - 1, 0, 0)
-                .GetComponent<MeshRenderer>().material = Mat();
+                .GetComponent<MeshRenderer>().material = new Material();
 
         coin = CoinPrefab("Coin", "coin");
         smallCoin = CoinPrefab("SmallCoin", "smallCoin");
@@ -129,10 +129,11 @@ public static partial class Launcher
         go.GetComponent<Rigidbody>().isKinematic = true;
         Box(go, new Vector3(1, 2, 1), false).center = Vector3.up;
         PlayerStats stats = go.GetComponent<PlayerStats>();
-        GameObject sword = At(Obj("Sword", go.transform, typeof(MeshRenderer)), 0, 1, 1.4f);
+        // A wide box ahead stands in for the sweep of the sword's swing.
+        GameObject sword = At(Obj("Sword", go.transform, typeof(MeshRenderer)), 0, 1, 1);
         sword.tag = "Sword";
-        sword.GetComponent<MeshRenderer>().material = Mat();
-        Box(sword, new Vector3(1.2f, 1, 1.2f), true);
+        sword.GetComponent<MeshRenderer>().material = new Material();
+        Box(sword, new Vector3(2.4f, 1, 2.4f), true);
         stats.sword = sword.AddComponent<Sword>();
         GameObject powerAttack = Obj("PowerAttackEffect", go.transform);
         GameObject tornado = At(Obj("Tornado", powerAttack.transform), 0, 1, 0);
@@ -155,15 +156,16 @@ public static partial class Launcher
         c.powerUpsParent = Obj("PowerUps", go.transform).transform;
         c.charactersParent = Characters(go.transform);
         c.controller = fighterController;
+        c.avatar = new Avatar();
         c.deathEffect = deathFx;
         c.rebornEffect = rebornFx;
         return go;
     }
 
-    static GameObject CameraObj(string name, Transform parent, Vector3 position)
+    static GameObject CameraObj(string name, float x, float y, float z)
     {
-        GameObject cam = At(Obj(name, parent, typeof(Camera)), position.x, position.y, position.z);
-        cam.tag = parent ? "Untagged" : "MainCamera";
+        GameObject cam = At(Obj(name, null, typeof(Camera)), x, y, z);
+        cam.tag = "MainCamera";
         return cam;
     }
 
@@ -179,7 +181,10 @@ public static partial class Launcher
         ads.androidRewardedAdID = ads.iosRewardedAdID = "rewarded-id";
         Obj("AnalyticsManager", statics, typeof(AnalyticsManager));
         Obj("CloudMessagingManager", statics, typeof(CloudMessagingManager));
-        Add<SoundManager>("SoundManager", statics).soundClips = Clips(5).ToArray();
+        SoundManager sounds = Add<SoundManager>("SoundManager", statics);
+        sounds.soundSources = new AudioSource[5];
+        for (int i = 0; i < 5; i++)
+            (sounds.soundSources[i] = sounds.gameObject.AddComponent<AudioSource>()).clip = new AudioClip();
         Obj("GameServicesManager", statics, typeof(GameServicesManager));
         GameResources res = Add<GameResources>("GameResources", statics);
         res.fireBall = fireBallGift;
@@ -188,10 +193,10 @@ public static partial class Launcher
         res.sphereArmorEffect = armorFx;
         res.fireBallImage = new Sprite();
         res.sphereArmorImage = new Sprite();
-        res.playerVisibleMat = Mat();
-        res.playerTransparentMat = Mat();
-        res.playerInvisibleMat = Mat();
-        res.plantsInvisibleMat = Mat();
+        res.playerVisibleMat = new Material();
+        res.playerTransparentMat = new Material();
+        res.playerInvisibleMat = new Material();
+        res.plantsInvisibleMat = new Material();
         // The doors' image covers the screen (its parent has no RectTransform); the doors slide by their width.
         SceneTransection doors = Add<SceneTransection>("SceneTransection", statics);
         doors.partsParent = ImageObj("Doors", doors.transform);
@@ -200,7 +205,7 @@ public static partial class Launcher
         doors.leftDoor.sizeDelta = doors.RightDoor.sizeDelta = new Vector2(960, 1080);
         doors.doorCenter = Obj("DoorCenter", doors.partsParent.transform);
 
-        CameraObj("MainCamera", null, new Vector3(0, 1, -10));
+        CameraObj("MainCamera", 0, 1, -10);
         Obj("EventSystem", null, typeof(EventSystem));
         // The character stands in front of the camera, so a tap at the screen's centre hits it.
         CurrentPlayer character = Add<CurrentPlayer>("Character", null, typeof(BoxCollider));
@@ -244,7 +249,7 @@ public static partial class Launcher
     static void CharacterSelection()
     {
         Prefabs();
-        CameraObj("MainCamera", null, new Vector3(0, 1, -3));
+        CameraObj("MainCamera", 0, 1, -3);
         CharacterSelectionManager m = Add<CharacterSelectionManager>("CharacterSelectManager", null);
         // Every unlock kind in turn; the later rounds ask for more.
         CharacterUnlockConditions[] kinds = { CharacterUnlockConditions.NONE, CharacterUnlockConditions.KANJI, CharacterUnlockConditions.TOTALKILL,
@@ -267,7 +272,7 @@ public static partial class Launcher
         m.watchAd = new Sprite();
         m.rateUs = new Sprite();
         m.kanji = new Sprite();
-        Transform ui = UI("Canvas", null, 0, 0).gameObject.AddComponent<Canvas>().transform;
+        Transform ui = UI("Canvas", null).gameObject.AddComponent<Canvas>().transform;
         m.nextButton = ButtonObj("NextButton", ui, m.NextButtonPressed).gameObject;
         m.prevButton = ButtonObj("PrevButton", ui, m.PrevButtonPressed).gameObject;
         m.backButton = ButtonObj("BackButton", ui, m.BackButtonPressed).gameObject;
@@ -292,10 +297,9 @@ public static partial class Launcher
         ButtonObj("AttackButton", c, ui.AttackButtonPressed);
         ui.teleportButton = ButtonObj("TeleportButton", c, ui.TeleportButtonPressed);
         ui.teleportImage = ui.teleportButton.GetComponent<Image>();
+        // The rage bar is the power attack button, pressable once full (UpdateFillBar).
         ui.powerAttackButton = ButtonObj("PowerAttackButton", c, ui.PowerAttackButtonPressed);
-        // The rage bar is pressable once full (UpdateFillBar); it starts empty.
-        ui.rageFillBar = ButtonObj("RageBar", c, ui.PowerAttackButtonPressed).GetComponent<Image>();
-        ui.rageFillBar.GetComponent<Button>().interactable = false;
+        ui.rageFillBar = ui.powerAttackButton.GetComponent<Image>();
         ui.stashGiftButton = ButtonObj("GiftButton", c, ui.PlayerUsedStashGift).gameObject;
         ui.changeCamButton = ButtonObj("CamButton", c, ui.CamButtonPressed).gameObject;
         ButtonObj("PauseButton", c, ui.PauseButtonPressed);
@@ -446,10 +450,9 @@ public static partial class Launcher
         pc.playerStats.playerController = pc;
         pc.playerParent = Obj("PlayerParent", pc.transform);
         pc.playerDeathEffect = Off(Obj("PlayerDeathEffect", pc.transform, typeof(PlayerDeathEffect)));
-        CameraFollow far = gm.cameraFollow = CameraObj("FarCamera", null, new Vector3(0, 18, -14)).AddComponent<CameraFollow>();
+        CameraFollow far = gm.cameraFollow = CameraObj("FarCamera", 0, 18, -14).AddComponent<CameraFollow>();
         far.transform.eulerAngles = new Vector3(50, 0, 0);
         far.player = pc.gameObject;
-        pc.cams = new[] { far.gameObject, CameraObj("PlayerCam", Obj("PlayerCamParent", pc.transform).transform, new Vector3(0, 3, -5)) };
-
+        pc.cams = new[] { far.gameObject, At(Obj("PlayerCam", Obj("PlayerCamParent", pc.transform).transform, typeof(Camera)), 0, 3, -5) };
     }
 }
