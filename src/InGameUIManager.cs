@@ -760,15 +760,16 @@ public class InGameUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The isRoundActive check happens before the wait, and the flag is cleared right after it.
-    /// Later status polls and timers then see the round as over.
+    /// The isRoundActive check comes after the wait, and the flag is cleared right after it, so of
+    /// several calls ending the round in the same wait only the first ends it. Later status polls
+    /// and timers then see the round as over.
     /// </summary>
     public IEnumerator GameDoneProcess(float waitTreshold)
     {
+        yield return new WaitForSeconds(waitTreshold);
+
         if (GameManager.Instance.isRoundActive)
         {
-            yield return new WaitForSeconds(waitTreshold);
-
             SoundManager.Instance.PlaySound(Sound.RoundComplete);
 
             GameManager.Instance.isRoundActive = false;
