@@ -51,10 +51,14 @@ public class JobTests : GameTest
     public void RoundTimeStepsBetweenItsLimitsAndTimesTheRound()
     {
         Boot();
-        Do("press TimeUpButton", "press TimeUpButton", "press TimeUpButton", "press TimeUpButton");
+        Do("press TimeUpButton");
+        Assert.Equal("1:15", TextOf("RoundTime"));
+        Do("press TimeUpButton", "press TimeUpButton", "press TimeUpButton");
         Assert.Equal("2:00", TextOf("RoundTime"));
         Assert.Null(Find("TimeUpButton"));
-        for (int i = 0; i < 6; i++)
+        Do("press TimeDownButton");
+        Assert.Equal("1:45", TextOf("RoundTime"));
+        for (int i = 0; i < 5; i++)
             Do("press TimeDownButton");
         Assert.Equal("0:30", TextOf("RoundTime"));
         Assert.Null(Find("TimeDownButton"));
@@ -283,12 +287,14 @@ public class JobTests : GameTest
     [Fact]
     public void ResultsPayGemsForKillsAndPlaceAndDoubleThemForAnAd()
     {
-        Boot();
-        Do("press TimeDownButton", "press TimeDownButton", "press PlayButton", "wait 37");
+        StartRound("NormalButton", "press TimeDownButton", "press TimeDownButton");
+        Put(Opponent(0), Player.transform.position + Player.transform.forward * 1.5f);
+        Do("press AttackButton", "wait 32.5");
         if (Find("CongratsPanel"))
             Do("press CongratsPanel");
         Do("wait 7");
         int kills = int.Parse(TextOf("KillsText")), order = int.Parse(TextOf("OrderText"));
+        Assert.True(kills > 0);
         int gems = kills * 10 + (int)(Mathf.Max(0, 1000 - (order - 1) * 100) * 0.5f);
         Assert.Equal(gems, GameConstants.Instance.KANJI);
         Assert.Equal(gems.ToString(), TextOf("GemsText"));
