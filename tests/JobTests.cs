@@ -158,6 +158,9 @@ public class JobTests : GameTest
         Vector3 start = Player.transform.position;
         Do("drag Joystick 150 0", "wait 0.5", "release Joystick");
         Assert.True(Player.transform.position.x - start.x > 3);
+        start = Player.transform.position;
+        Do("press TeleportButton", "wait 0.3");
+        Assert.True(Vector3.Distance(start, Player.transform.position) > 2.5f);
         OpponentController target = Opponent(0);
         Put(target, Player.transform.position + Player.transform.forward * 1.5f);
         Do("press AttackButton", "wait 0.07");

@@ -16,7 +16,6 @@ namespace SA.Foundation.Templates
     {
         public SA_Error Error { get; }
         public bool IsSucceeded => Error == null;
-        public bool IsFailed => Error != null;
         public SA_Result() { }
         public SA_Result(SA_Error error) { Error = error; }
     }

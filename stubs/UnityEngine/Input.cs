@@ -71,7 +71,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0) => d.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => d.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => d.ContainsKey(key);
-        public static void DeleteKey(string key) { d.Remove(key); Save(); }
         public static void DeleteAll() { d.Clear(); Save(); }
     }
 }

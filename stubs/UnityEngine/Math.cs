@@ -106,7 +106,6 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color black => new(0, 0, 0);
         public static Color white => new(1, 1, 1);
-        public static Color clear => new(0, 0, 0, 0);
         public static Color red => new(1, 0, 0);
         public static Color blue => new(0, 0, 1);
     }

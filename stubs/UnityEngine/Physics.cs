@@ -19,7 +19,7 @@ namespace UnityEngine
     }
     public class BoxCollider : Collider { public Vector3 size = Vector3.one; internal override Vector3 Half(Vector3 s) => Vector3.Scale(size, s) / 2; }
     public class SphereCollider : Collider { public float radius = 0.5f; internal override Vector3 Half(Vector3 s) => Vector3.one * radius * Mathf.Max(s.x, Mathf.Max(s.y, s.z)); }
-    public class Rigidbody : Component { public bool isKinematic, useGravity = true; }
+    public class Rigidbody : Component { public bool isKinematic; }
 
     public struct Ray
     {

@@ -8,11 +8,8 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Material() { }
-        public Material(Shader shader) { }
         public Material(Material source) { color = source.color; name = source.name; }
     }
-
-    public class Shader : Object { public static Shader Find(string name) => new() { name = name }; }
 
     public class Renderer : Component
     {
