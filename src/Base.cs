@@ -71,12 +71,12 @@ public class Base : MonoBehaviour
 
     void SetWinnerTeam()
     {
-        // Winner is picked by an exact score of 3, independent of the win threshold used above.
-        if(GameManager.Instance.scoreFlagCaptureList[0] == 3)
+        // The winner is the team that reached the win threshold checked above.
+        if(GameManager.Instance.scoreFlagCaptureList[0] >= GameConstants.Instance.CaptureFlagWinTreshold)
         {
             GameManager.Instance.winnerTeam = 0;
         }
-        else if (GameManager.Instance.scoreFlagCaptureList[1] == 3)
+        else if (GameManager.Instance.scoreFlagCaptureList[1] >= GameConstants.Instance.CaptureFlagWinTreshold)
         {
             GameManager.Instance.winnerTeam = 1;
         }

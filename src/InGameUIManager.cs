@@ -567,7 +567,7 @@ public class InGameUIManager : MonoBehaviour
         }
         else if (consecutive == 3)
         {
-            incomeText.text = "Mega Kill" + "\n+" + (100 + (consecutive * 10));
+            incomeText.text = "Quadra Kill" + "\n+" + (100 + (consecutive * 10));
         }
         else if (consecutive == 4)
         {
@@ -575,7 +575,7 @@ public class InGameUIManager : MonoBehaviour
         }
         else if (consecutive == 5)
         {
-            incomeText.text = "Quadra Kill" + "\n+" + (100 + (consecutive * 10));
+            incomeText.text = "Mega Kill" + "\n+" + (100 + (consecutive * 10));
         }
         else
         {
@@ -594,6 +594,7 @@ public class InGameUIManager : MonoBehaviour
 
     public IEnumerator DisplayIncomeProcess()
     {
+        incomeTextGO.transform.DOKill();
         incomeTextGO.transform.localScale = Vector3.zero;
         incomeTextGO.SetActive(true);
         incomeTextGO.transform.DOScale(1, 0.25f);
@@ -677,7 +678,7 @@ public class InGameUIManager : MonoBehaviour
         yield return baseFlagCapturedInfo.transform.DOScale(1, 0.25f).WaitForCompletion();
         yield return new WaitForSeconds(screenWaitTime);
         yield return baseFlagCapturedInfo.transform.DOScale(0, 0.25f).WaitForCompletion();
-        baseFlagCapturedInfo.gameObject.SetActive(true);
+        baseFlagCapturedInfo.gameObject.SetActive(false);
     }
 
     /// <summary>

@@ -96,11 +96,9 @@ public class MainMenuManager : MonoBehaviour
         }
     }
 
-    // FixedUpdate is called at a fixed time step
-    void FixedUpdate()
+    // Update is called once per frame
+    void Update()
     {
-        // Input is polled in FixedUpdate, so a press landing on a frame with no physics step can
-        // be missed.
         if (Input.GetKeyDown(KeyCode.Escape))
             Application.Quit();
         // Clicks over UI are ignored so menu buttons do not also trigger character selection; any
@@ -205,17 +203,17 @@ public class MainMenuManager : MonoBehaviour
             // Mode to slot mapping: Normal uses index 1, BattleRoyal 2, CaptureFlag 0; the arrays
             // need at least three entries.
             case GameModes.Normal:
-                gameModeImageArray[1].gameObject.SetActive(false);
+                gameModeImageArray[1].gameObject.SetActive(true);
                 gameModeTextArray[1].DOKill();
                 gameModeTextArray[1].DOColor(new Color(200f/255f,58f/255f,69f/255f,1), 0.1f);
                 break;
             case GameModes.BattleRoyal:
-                gameModeImageArray[2].gameObject.SetActive(false);
+                gameModeImageArray[2].gameObject.SetActive(true);
                 gameModeTextArray[2].DOKill();
                 gameModeTextArray[2].DOColor(new Color(200f/255f,58f/255f,69f/255f,1), 0.1f);
                 break;
             case GameModes.CaptureFlag:
-                gameModeImageArray[0].gameObject.SetActive(false);
+                gameModeImageArray[0].gameObject.SetActive(true);
                 gameModeTextArray[0].DOKill();
                 gameModeTextArray[0].DOColor(new Color(200f/255f,58f/255f,69f/255f,1), 0.1f);
                 break;

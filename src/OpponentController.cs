@@ -55,6 +55,7 @@ public class OpponentController : MonoBehaviour
     public float speedScalePowerUpUsed = 1f;
     private Coroutine areaCheckCoroutine;
     private Coroutine deathCoroutine;
+    private Coroutine powerAttackCoroutine;
    
 
     #region Character Setup
@@ -171,7 +172,7 @@ public class OpponentController : MonoBehaviour
                                         Attack();
                                     }
                                 }
-                                else if (Vector3.Distance(transform.position, selectedOpponentToAttack.transform.position) > 5)
+                                else if (Vector3.Distance(transform.position, selectedOpponentToAttack.transform.position) > 5 && Vector3.Distance(transform.position, selectedOpponentToAttack.transform.position) <= 10)
                                 {
                                     MoveToOpponent();
                                     // Random.Range(0, 5f) < 4.8f passes about 96% of the time, so
@@ -496,6 +497,10 @@ public class OpponentController : MonoBehaviour
             }
         }
         ActivatePlayer(false);
+        if (powerAttackCoroutine != null)
+        {
+            StopCoroutine(powerAttackCoroutine);
+        }
         playerStats.isPlayerOnPowerAttack = false;
         powerAttackEffect.SetActive(false);
         playerStats.consecutiveKills = 0;
@@ -557,6 +562,7 @@ public class OpponentController : MonoBehaviour
             }
 
             teleportTimer = 0;
+            canTeleport = false;
             /*Player Reborn Process Starts*/
             Instantiate(rebornEffect, transform.position + new Vector3(0,2,0), Quaternion.identity);
             // The wander tween is stopped before the body reappears, so the revived bot does not
@@ -658,7 +664,7 @@ public class OpponentController : MonoBehaviour
 
     public void PowerAttack()
     {
-        StartCoroutine(PowerAttackProcess());
+        powerAttackCoroutine = StartCoroutine(PowerAttackProcess());
     }
     public IEnumerator PowerAttackProcess()
     {

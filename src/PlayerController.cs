@@ -36,6 +36,7 @@ public class PlayerController : MonoBehaviour
 
     public SkinnedMeshRenderer playerRenderer;
     private Coroutine deathCoroutine;
+    private Coroutine powerAttackCoroutine;
     private float moveDirectionMultiplier = 1;
 
     public Transform charactersParent;
@@ -506,6 +507,10 @@ public class PlayerController : MonoBehaviour
         playerSoundManager.PlayDeathSound();
 
         // Deactivate Other Power-ups
+        if(powerAttackCoroutine != null) {
+            StopCoroutine(powerAttackCoroutine);
+            SoundManager.Instance.StopSound(Sound.PowerAttack);
+        }
         playerStats.isPlayerOnPowerAttack = false;
         powerAttackEffect.SetActive(false);
         playerStats.consecutiveKills = 0;
@@ -644,7 +649,7 @@ public class PlayerController : MonoBehaviour
     }
 
     public void PowerAttack() {
-        StartCoroutine(PowerAttackProcess());
+        powerAttackCoroutine = StartCoroutine(PowerAttackProcess());
     }
 
     public IEnumerator PowerAttackProcess() {

@@ -112,6 +112,7 @@ public class PlayerStats: MonoBehaviour
                 StopCoroutine(consecutiveCoroutine);
                 consecutiveCoroutine = null;
             }
+            consecutiveCoroutine = StartCoroutine(ConsecutiveKillChecker());
         }
         else
         {

@@ -29,9 +29,9 @@ public class SphereArmor : MonoBehaviour {
 
 	private void ActivateAnim(bool isActive) {
 		if (isActive) {
-			// Each enable starts a new endless 10 s rotation on both inner objects.
-			innerSphere.transform.DORotate(new Vector3(360, 360, 360), 10, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
-			innerParticle.transform.DORotate(new Vector3(360, 360, 360), 10, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
+			// Each enable starts a new endless 10 s rotation on both inner objects; disable kills them.
+			sphereTween = innerSphere.transform.DORotate(new Vector3(360, 360, 360), 10, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
+			particleTween = innerParticle.transform.DORotate(new Vector3(360, 360, 360), 10, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetLoops(-1);
 		}
 		else {
 			particleTween?.Kill();

@@ -30,6 +30,9 @@ public class JobTests : GameTest
         Assert.Equal("GameScene", Scene);
         Assert.True(statics && statics == StaticsParent.Instance);
         Assert.True(GameConstants.Instance && AdsManager.Instance && SoundManager.Instance && GameResources.Instance);
+        Boot();
+        Do("key Escape", "wait 0.1");
+        Assert.Single(Regex.Matches(Log, "Application.Quit"));
     }
 
     [Fact]
@@ -80,7 +83,9 @@ public class JobTests : GameTest
         Assert.Equal(GameModes.BattleRoyal, GameConstants.Instance.GAMEMODE);
         Assert.Equal(2, PlayerPrefs.GetInt("GameMode"));
         Assert.Equal(highlight, Find("BattleRoyaleText").GetComponent<Text>().color);
+        Assert.NotNull(Find("BattleRoyaleImage"));
         Assert.Equal(Color.black, Find("NormalText").GetComponent<Text>().color);
+        Assert.Null(Find("NormalImage"));
         Assert.NotNull(Find("TimePanel"));
         Do("press CaptureFlagButton", "wait 0.2");
         Assert.Equal(1, PlayerPrefs.GetInt("GameMode"));
@@ -268,6 +273,11 @@ public class JobTests : GameTest
         Put(pushed, Player.transform.position + Player.playerParent.transform.forward * 3);
         Do("wait 1");
         Assert.True(Vector3.Distance(pushed.transform.position, Player.transform.position) > 8);
+        Transform sphere = EngineHost.Objects.First(o => o.name == "SphereArmor(Clone)").GetComponent<SphereArmor>().innerSphere.transform;
+        Put(Player, Game.environmentManager.createdBushSets[0].transform.position);
+        Quaternion hidden = sphere.localRotation;
+        Do("wait 0.5");
+        Assert.Equal(hidden, sphere.localRotation);
     }
 
     [Fact]

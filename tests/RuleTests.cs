@@ -109,7 +109,7 @@ public class RuleTests : GameTest
     public void IncomeTextNamesTheStreak()
     {
         StartRound("NormalButton");
-        string[] texts = { "+100", "Double Kill\n+110", "Triple Kill\n+120", "Mega Kill\n+130", "Penta Kill\n+140", "Quadra Kill\n+150", "Mega Kill\n+160" };
+        string[] texts = { "+100", "Double Kill\n+110", "Triple Kill\n+120", "Quadra Kill\n+130", "Penta Kill\n+140", "Mega Kill\n+150", "Mega Kill\n+160" };
         for (int streak = 1; streak <= texts.Length; streak++)
         {
             Game.inGameUIManager.DisplayIncome(streak);
@@ -146,6 +146,11 @@ public class RuleTests : GameTest
     public void ThreeSecondsOutsideTheBordersKillAndTheDeadRespawnAndDropCoins()
     {
         StartRound("NormalButton");
+        Game.inGameUIManager.UpdateFillBar(1);
+        OpponentController bot = Opponent(0);
+        Do("press PowerAttackButton");
+        bot.PowerAttack();
+        Put(bot, new Vector3(90, 0, 0));
         Transform wall = Game.wallTransformArray[3];
         Put(Player, new Vector3(wall.position.x, 0, 0));
         Assert.False(Game.CheckIfInsideBorders(Player.transform));
@@ -166,6 +171,8 @@ public class RuleTests : GameTest
         Do("wait 2.5");
         Assert.False(Player.isDead);
         Assert.True(Game.CheckIfInsideBorders(Player.transform));
+        Assert.Single(Game.oppManager.activePlayers, p => p == Player.playerStats);
+        Assert.Single(Game.oppManager.activePlayers, p => p == bot.playerStats);
     }
 
     [Fact]

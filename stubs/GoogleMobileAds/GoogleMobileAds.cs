@@ -33,6 +33,8 @@ namespace GoogleMobileAds.Api
             UnityEngine.Object.DontDestroyOnLoad(viewer);
             viewer.AddComponent<AdViewer>().closed = () => OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy() => Debug.Log("InterstitialAd destroyed: " + m_id);
     }
 
     class AdViewer : MonoBehaviour

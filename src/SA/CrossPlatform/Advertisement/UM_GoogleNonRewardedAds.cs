@@ -21,8 +21,11 @@ namespace SA.CrossPlatform.Advertisement
 	    {
 		    m_loadCallback = callback;
 		    
-		    // Every load creates a new interstitial and replaces the reference. Handlers are
+		    // Every load destroys the previous interstitial and creates a new one. Handlers are
 		    // attached only to this new instance.
+		    if (m_interstitial != null) {
+			    m_interstitial.Destroy();
+		    }
 		    m_interstitial = new InterstitialAd(id);
 		    	    
 		    m_interstitial.OnAdLoaded      += HandleAdLoaded;
