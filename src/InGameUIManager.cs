@@ -875,7 +875,7 @@ public class InGameUIManager : MonoBehaviour
         else
         {
             int seconds = time % 60;
-            int minutes = (int)((float)time / 60);
+            int minutes = time / 60;
             if (seconds < 10)
             {
                 return (minutes.ToString() + ":0" + seconds.ToString());

@@ -313,7 +313,7 @@ public class MainMenuManager : MonoBehaviour
         if (time >= 60)
         {
             int sec = time % 60;
-            int min = (int)(time / 60);
+            int min = time / 60;
 
             if (sec < 10)
             {

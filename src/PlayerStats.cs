@@ -175,7 +175,7 @@ public class PlayerStats: MonoBehaviour
 
                 // Only the local player drives the UI bar; opponents just set the ready flag once
                 // the ratio reaches 1.
-                GameManager.Instance.inGameUIManager.UpdateFillBar((float)rage / rageTreshold);
+                GameManager.Instance.inGameUIManager.UpdateFillBar(rage / rageTreshold);
             }
             else if (!isLocalPlayer)
             {
@@ -184,7 +184,7 @@ public class PlayerStats: MonoBehaviour
                 else
                     rage++;
 
-                if ((float)rage / rageTreshold >= 1)
+                if (rage / rageTreshold >= 1)
                 {
                     isRageReady = true;
                 }

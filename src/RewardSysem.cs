@@ -201,7 +201,7 @@ public class RewardSysem : MonoBehaviour
             currentScore.text = ((int)currScore).ToString();
             yield return null;
         }
-        currScore = (float)totalScore;
+        currScore = totalScore;
         currentScore.text = ((int)currScore).ToString();
     }
 
@@ -217,7 +217,7 @@ public class RewardSysem : MonoBehaviour
             gainedKanji.text = ((int)currKanji).ToString();
             yield return null;
         }
-        currKanji = (float)currGainedKanji;
+        currKanji = currGainedKanji;
         // The final value carries a "+ " prefix; the in-loop values do not.
         gainedKanji.text = "+ " + ((int)currKanji).ToString();
     }
@@ -232,16 +232,16 @@ public class RewardSysem : MonoBehaviour
 
             float progress = timer / duration;
 
-            currKanji = (int)Mathf.Lerp((float)oldKanji, (float)totalKanji, progress);
+            currKanji = (int)Mathf.Lerp(oldKanji, totalKanji, progress);
             // The gained counter drains to 0 while the total climbs by the same amount.
-            currGainedKanji2 = (int)Mathf.Lerp((float)currGainedKanji, 0f, progress);
+            currGainedKanji2 = (int)Mathf.Lerp(currGainedKanji, 0f, progress);
 
             currentKanji.text = ((int)currKanji).ToString();
             gainedKanji.text = ((int)currGainedKanji2).ToString();
 
             yield return null;
         }
-        currKanji = (float)totalKanji;
+        currKanji = totalKanji;
         gainedKanji.text = (0).ToString();
         incomeInfoPanel.SetActive(false);
         currentKanji.text = ((int)currKanji).ToString();
