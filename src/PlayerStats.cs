@@ -107,12 +107,6 @@ public class PlayerStats: MonoBehaviour
         if(isPlayerOnPowerAttack)
         {
             consecutiveKills = 1;
-            if (consecutiveCoroutine != null)
-            {
-                StopCoroutine(consecutiveCoroutine);
-                consecutiveCoroutine = null;
-            }
-            consecutiveCoroutine = StartCoroutine(ConsecutiveKillChecker());
         }
         else
         {
@@ -140,17 +134,16 @@ public class PlayerStats: MonoBehaviour
                     consecutiveKills = 7;
                 }
             }
-              
-
-            // Restarting the timer on every kill keeps the streak alive as long as kills come
-            // within the threshold.
-            if (consecutiveCoroutine != null)
-            {
-                StopCoroutine(consecutiveCoroutine);
-                consecutiveCoroutine = null;
-            }
-            consecutiveCoroutine = StartCoroutine(ConsecutiveKillChecker());
         }
+
+        // Restarting the timer on every kill keeps the streak alive as long as kills come
+        // within the threshold.
+        if (consecutiveCoroutine != null)
+        {
+            StopCoroutine(consecutiveCoroutine);
+            consecutiveCoroutine = null;
+        }
+        consecutiveCoroutine = StartCoroutine(ConsecutiveKillChecker());
 
         // First kill gives 100; each further streak step adds 10, e.g. streak 3 gives 120.
         addScore(100 + (10 * (consecutiveKills - 1)));
