@@ -172,7 +172,7 @@ public class OpponentController : MonoBehaviour
                                         Attack();
                                     }
                                 }
-                                else if (Vector3.Distance(transform.position, selectedOpponentToAttack.transform.position) > 5 && Vector3.Distance(transform.position, selectedOpponentToAttack.transform.position) <= 10)
+                                else if (Vector3.Distance(transform.position, selectedOpponentToAttack.transform.position) > 5)
                                 {
                                     MoveToOpponent();
                                     // Random.Range(0, 5f) < 4.8f passes about 96% of the time, so

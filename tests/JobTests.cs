@@ -201,10 +201,15 @@ public class JobTests : GameTest
     [Fact]
     public void CaptureTheFlagCarriesTheEnemyFlagHomeAndWinsAtThree()
     {
-        StartRound("CaptureFlagButton");
+        Boot(10);
+        Do("press CaptureFlagButton", "press PlayButton", "wait 4.5");
         int team = Player.playerStats.teamNumber;
         Assert.Equal(5, Game.oppManager.players.Count(p => !p.isLocalPlayer && p.teamNumber == 0));
         Assert.Equal(Game.teamColor[team], Player.nameText.color);
+        // With the player standing still, a computer player walks to a far flag and carries it.
+        for (int second = 0; second < 10 && !Game.flagCaptureArray.Any(f => f.transform.parent && f.transform.parent.CompareTag("Opponent")); second++)
+            Do("wait 1");
+        Assert.Contains(Game.flagCaptureArray, f => f.transform.parent && f.transform.parent.CompareTag("Opponent"));
         Flag enemyFlag = Game.flagCaptureArray[1 - team];
         for (int i = 0; i < 3; i++)
         {
