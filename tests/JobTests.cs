@@ -207,9 +207,10 @@ public class JobTests : GameTest
         Assert.Equal(5, Game.oppManager.players.Count(p => !p.isLocalPlayer && p.teamNumber == 0));
         Assert.Equal(Game.teamColor[team], Player.nameText.color);
         // With the player standing still, a computer player walks to a far flag and carries it.
-        for (int second = 0; second < 10 && !Game.flagCaptureArray.Any(f => f.transform.parent && f.transform.parent.CompareTag("Opponent")); second++)
+        bool CarriedByComputer(Flag flag) => flag.transform.parent && flag.transform.parent.CompareTag("Opponent");
+        for (int second = 0; second < 10 && !Game.flagCaptureArray.Any(CarriedByComputer); second++)
             Do("wait 1");
-        Assert.Contains(Game.flagCaptureArray, f => f.transform.parent && f.transform.parent.CompareTag("Opponent"));
+        Assert.Contains(Game.flagCaptureArray, CarriedByComputer);
         Flag enemyFlag = Game.flagCaptureArray[1 - team];
         for (int i = 0; i < 3; i++)
         {
